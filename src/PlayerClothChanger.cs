@@ -16,5 +16,11 @@ public class PlayerClothChanger : MonoBehaviour
 
     public void P_Hair()
     {
+        currentIndex = (currentIndex + 1) % Hair.Length;
+        for (int i = 0; i < Hair.Length; i++)
+        {
+            Hair[i].SetActive(i == currentIndex);
+        }
+        PlayerPrefs.SetInt("HairID", currentIndex);
     }
 }
