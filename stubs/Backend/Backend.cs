@@ -108,10 +108,14 @@ public class Backend : IDisposable
             return (200, "Pending staking requests", stakings.Where(s => s.status == "pending").Select(View).ToList());
         }
         string status = path == "/staking/acceptStakingRequest" ? "accepted" : path == "/staking/cancelStakingRequest" ? "cancelled" : null;
-        var found = stakings.FirstOrDefault(s => status != null && s.status == "pending" && s._id == (string)sent["stakingId"]);
+        if (status == null)
+        {
+            return (404, "Not found", null);
+        }
+        var found = stakings.FirstOrDefault(s => s.status == "pending" && s._id == (string)sent["stakingId"]);
         if (found == null)
         {
-            return (404, status == null ? "Not found" : "No pending staking request with this id", null);
+            return (404, "No pending staking request with this id", null);
         }
         found.status = status;
         if (status == "accepted")
