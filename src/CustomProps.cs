@@ -175,7 +175,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Hair[i].activeInHierarchy)
+                if (Hair[i].activeSelf)
                 {
                     Hair[i].SetActive(false);
                 }
@@ -200,7 +200,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Shirtst[i].activeInHierarchy)
+                if (Shirtst[i].activeSelf)
                 {
                     Shirtst[i].SetActive(false);
                 }
@@ -247,7 +247,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Bottom[i].activeInHierarchy)
+                if (Bottom[i].activeSelf)
                 {
                     Bottom[i].SetActive(false);
                 }
@@ -290,7 +290,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Hat[i].activeInHierarchy)
+                if (Hat[i].activeSelf)
                 {
                     Hat[i].SetActive(false);
                 }
@@ -333,7 +333,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Gloves[i].activeInHierarchy)
+                if (Gloves[i].activeSelf)
                 {
                     Gloves[i].SetActive(false);
                 }
@@ -376,7 +376,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Shoes[i].activeInHierarchy)
+                if (Shoes[i].activeSelf)
                 {
                     Shoes[i].SetActive(false);
                 }
@@ -419,7 +419,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Shoulder[i].activeInHierarchy)
+                if (Shoulder[i].activeSelf)
                 {
                     Shoulder[i].SetActive(false);
                 }
@@ -462,7 +462,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Moustache[i].activeInHierarchy)
+                if (Moustache[i].activeSelf)
                 {
                     Moustache[i].SetActive(false);
                 }
@@ -505,7 +505,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Beard[i].activeInHierarchy)
+                if (Beard[i].activeSelf)
                 {
                     Beard[i].SetActive(false);
                 }
@@ -548,7 +548,7 @@ public class CustomProps : NetworkBehaviour
             }
             else
             {
-                if (Belt[i].activeInHierarchy)
+                if (Belt[i].activeSelf)
                 {
                     Belt[i].SetActive(false);
                 }

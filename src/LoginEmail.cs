@@ -46,6 +46,9 @@ public class Login_Email : MonoBehaviour
                 if (manager.state == NetworkState.Offline ||
                     manager.state == NetworkState.Handshake)
                 {
+                    // serverDropdown.value indexes serverList directly, so the list must have an
+                    // entry at that index.
+                    manager.networkAddress = manager.serverList[serverDropdown.value].ip;
                     if (!manager.IsConnecting() && manager.state != NetworkState.Handshake)
                     {
                         manager.StartClient();
@@ -55,9 +58,6 @@ public class Login_Email : MonoBehaviour
 
                     serverDropdown.interactable = !manager.isNetworkActive;
                     serverDropdown.options = manager.serverList.Select(sv => new Dropdown.OptionData(sv.name)).ToList();
-                    // serverDropdown.value indexes serverList directly, so the list must have an
-                    // entry at that index.
-                    manager.networkAddress = manager.serverList[serverDropdown.value].ip;
                 }
                 Debug.Log("toekn received");
                 // The token is stored on every successful response, even when no client is

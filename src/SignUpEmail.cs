@@ -47,6 +47,9 @@ public class SignUP_Email : MonoBehaviour
                 if (manager.state == NetworkState.Offline ||
                     manager.state == NetworkState.Handshake)
                 {
+                    // serverDropdown.value indexes serverList directly, so the list must have an
+                    // entry at that index.
+                    manager.networkAddress = manager.serverList[serverDropdown.value].ip;
                     // While Connecting or in Handshake it only logs, so StartClient is not called
                     // a second time.
                     if (manager.IsConnecting())
@@ -66,11 +69,9 @@ public class SignUP_Email : MonoBehaviour
 
                     serverDropdown.interactable = !manager.isNetworkActive;
                     serverDropdown.options = manager.serverList.Select(sv => new Dropdown.OptionData(sv.name)).ToList();
-                    // serverDropdown.value indexes serverList directly, so the list must have an
-                    // entry at that index.
-                    manager.networkAddress = manager.serverList[serverDropdown.value].ip;
 
                 }
+                APIManager.instance.JWTToken = res.body.generateToken;
             }
             else
             {
@@ -78,8 +79,6 @@ public class SignUP_Email : MonoBehaviour
                 Signup_pop_Panel.gameObject.SetActive(true);
                 TextMeshProUGUI.text = res.message.ToString();
             }
-            // Runs after both branches, so the token is read from res.body whatever the code.
-            APIManager.instance.JWTToken = res.body.generateToken;
         });
     }
 

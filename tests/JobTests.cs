@@ -50,6 +50,7 @@ public class JobTests : IDisposable
         Assert.Equal(userId, Get("Network Manager").GetComponent<NetworkAuthenticatorMMO>().loginAccount);
         Assert.Equal("World", Get("Server").GetComponent<Dropdown>().options.Single().text);
         Assert.Equal("127.0.0.1", Manager.networkAddress);
+        Assert.Equal("127.0.0.1", Manager.clientAddress);
     }
 
     static void AssertRefused(string message)

@@ -23,6 +23,7 @@ public class NetworkManagerMMO : MonoBehaviour
     public List<ServerInfo> serverList = new List<ServerInfo>();
     public string networkAddress = "localhost";
     public bool isNetworkActive;
+    public string clientAddress;
 
     public bool IsConnecting()
     {
@@ -33,6 +34,8 @@ public class NetworkManagerMMO : MonoBehaviour
     {
         isNetworkActive = true;
         state = NetworkState.Handshake;
+        clientAddress = networkAddress;
+        Debug.Log("StartClient: connecting to " + clientAddress);
     }
 }
 
