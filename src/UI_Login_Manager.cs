@@ -13,8 +13,8 @@ public class UI_Login_Manager : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Email_Login_Screen.gameObject.SetActive(false);
-        Email_SignUp_Screen.gameObject.SetActive(false);
+        Email_Login_Screen.SetActive(false);
+        Email_SignUp_Screen.SetActive(false);
     }
     private void Update()
     {
@@ -25,14 +25,14 @@ public class UI_Login_Manager : MonoBehaviour
     /// </summary>
     public void LoginWithEmail()
     {      
-        Email_Login_Screen.gameObject.SetActive(true);
+        Email_Login_Screen.SetActive(true);
 
     }
 
     public void SignUpWithEmail()
     {
-        Email_Login_Screen.gameObject.SetActive(false);
-        Email_SignUp_Screen.gameObject.SetActive(true);
+        Email_Login_Screen.SetActive(false);
+        Email_SignUp_Screen.SetActive(true);
     }
     #endregion
 }

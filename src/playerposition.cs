@@ -28,7 +28,7 @@ public class playerposition : NetworkBehaviour
     private void Start()
     {
         // The scene must contain an active object named "Cube", or mirrorTransform stays null.
-        mirrorTransform = GameObject.Find("Cube").gameObject.transform;
+        mirrorTransform = GameObject.Find("Cube").transform;
         
     }
 
