@@ -59,7 +59,6 @@ public class PlayerStaking : MonoBehaviour
     [ContextMenu("Get Staking")]
     public void GetStackDuel()
     {
-        var Root4 = new Root4();
         // Removes every active StakBlock in the scene, not only those under parent, before the
         // list is rebuilt from the response.
         var blocks = FindObjectsOfType<StakBlock>();
@@ -72,7 +71,7 @@ public class PlayerStaking : MonoBehaviour
         APIManager.instance.CALL("/staking/getAllStakingRequests", CRUD.GET, "", headers, response =>
         {
             Debug.Log(response);
-            Root4 = JsonUtility.FromJson<Root4>(response);
+            var Root4 = JsonUtility.FromJson<Root4>(response);
             Debug.Log("Response Staking: " + Root4?.ToString());
             if (Root4.code == 200)
             {
