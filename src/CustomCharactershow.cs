@@ -30,7 +30,7 @@ public class CustomCharactershow : MonoBehaviour
         HatSet();
         GlovesSet();
         BeltSet();
-        ShoulderSet(); // Ensure ShoulderSet is called along with other initialization methods
+        ShoulderSet();
     }
 
     /// <summary>
